@@ -27,7 +27,7 @@ namespace WorldWeatherService.Tests {
     }
 
     public class Client : IWeatherDuplexClient {
-        public readonly List<WeatherStatus> Reports = new List<WeatherStatus>();
+        private readonly List<WeatherStatus> Reports = new List<WeatherStatus>();
 
         public void Notice(WeatherStatus weather) {
             lock (Reports) Reports.Add( weather );
@@ -65,11 +65,12 @@ namespace WorldWeatherService.Tests {
             var ankara = Task.Run( () => new Client().SetCity( "Ankara" ) );
             await Task.Delay( 700 );
             var izmir = await Task.Run( () => new Client().SetCity( "İzmir" ) );
+            var ankaraReports = await ankara;
 
             Assert.InRange( izmir.Count, 3, 5 );
             Assert.All( izmir, r => Assert.Equal( "İzmir", r.City ) );
-            Assert.InRange( (await ankara).Count, 3, 5 );
-            Assert.All( await ankara, r => Assert.Equal( "Ankara", r.City ) );
+            Assert.InRange( ankaraReports.Count, 3, 5 );
+            Assert.All( ankaraReports, r => Assert.Equal( "Ankara", r.City ) );
         }
     }
 }
