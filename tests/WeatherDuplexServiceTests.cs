@@ -27,10 +27,10 @@ namespace WorldWeatherService.Tests {
     }
 
     public class Client : IWeatherDuplexClient {
-        private readonly List<WeatherStatus> Reports = new List<WeatherStatus>();
+        private readonly List<WeatherStatus> reports = new List<WeatherStatus>();
 
         public void Notice(WeatherStatus weather) {
-            lock (Reports) Reports.Add( weather );
+            lock (reports) reports.Add( weather );
         }
 
         public List<WeatherStatus> SetCity(string cityName) {
@@ -41,7 +41,7 @@ namespace WorldWeatherService.Tests {
             // Mono's net.tcp listener can drop a client that connects while an earlier session is
             // still closing, and that client then waits for ever: give the back end a moment.
             Thread.Sleep( 500 );
-            return Reports;
+            return reports;
         }
     }
 
