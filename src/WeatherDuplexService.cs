@@ -19,7 +19,11 @@ namespace WorldWeatherService {
                                    string s = posibilities[ rnd.Next(0, posibilities.Length) ];
                                    // Next excludes the upper bound, so heat ranges from 0 to 29.
                                    int heat = rnd.Next( 0, 30 );
-                                   client.Notice( new WeatherStatus() { City = cityName, Heat = heat ,Summary = s} );
+                                   try {
+                                       client.Notice( new WeatherStatus() { City = cityName, Heat = heat ,Summary = s} );
+                                   } catch (Exception e) when (e is CommunicationException || e is System.IO.IOException) {
+                                       // The client closed or dropped its channel: it takes no more reports.
+                                   }
                                      };
             // Due time and period of 500 ms with a 2000 ms sleep give about four callbacks;
             // disposing the timer stops later ones.

@@ -33,9 +33,13 @@ namespace WorldWeatherService.Tests {
             lock (reports) reports.Add( weather );
         }
 
-        public List<WeatherStatus> SetCity(string cityName) {
-            var factory = new DuplexChannelFactory<IWeatherDuplexService>( new InstanceContext( this ),
+        public DuplexChannelFactory<IWeatherDuplexService> Factory() {
+            return new DuplexChannelFactory<IWeatherDuplexService>( new InstanceContext( this ),
                 new NetTcpBinding( SecurityMode.None ), Program.Address );
+        }
+
+        public List<WeatherStatus> SetCity(string cityName) {
+            var factory = Factory();
             factory.CreateChannel().SetCity( cityName );
             factory.Close();
             // Mono's net.tcp listener can drop a client that connects while an earlier session is
@@ -58,6 +62,16 @@ namespace WorldWeatherService.Tests {
                 Assert.InRange( report.Heat, 0, 29 );
                 Assert.Contains( report.Summary, summaries );
             }
+        }
+
+        [Fact]
+        public void AClientThatDropsItsChannelEarlyLeavesTheBackEndServing() {
+            var factory = new Client().Factory();
+            Task.Run( () => factory.CreateChannel().SetCity( "Ankara" ) );
+            Thread.Sleep( 700 );
+            factory.Abort();
+            Thread.Sleep( 2000 );
+            Assert.InRange( new Client().SetCity( "İzmir" ).Count, 3, 5 );
         }
 
         [Fact]
